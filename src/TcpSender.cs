@@ -9,7 +9,7 @@ namespace com.alrino.morse {
     public class TcpSender:IDisposable {
         private int _tcpPort;           // tcp port to send
         private string _destAddress;    // tcp dest addr
-        private TcpClient _tcpSender;           // tcp sender
+        private TcpClient _tcpClient;           // tcp client
         private NetworkStream _tcpStream;       // connection stream
 
         public TcpSender() { }
@@ -33,11 +33,11 @@ namespace com.alrino.morse {
         public void start() {
             // Connects only when no client exists, so a repeated start keeps the open connection;
             // after stop clears the client, start connects again to the current address and port.
-            if (_tcpSender == null) {
+            if (_tcpClient == null) {
                 // tcp connection socket
-                _tcpSender = new TcpClient(_destAddress, _tcpPort);
+                _tcpClient = new TcpClient(_destAddress, _tcpPort);
                 // sender handle
-                _tcpStream = _tcpSender.GetStream();
+                _tcpStream = _tcpClient.GetStream();
             }
         }
         /// <summary>
@@ -50,11 +50,11 @@ namespace com.alrino.morse {
                 _tcpStream.Dispose();
             }
             // close socket
-            if (_tcpSender != null) {
-                _tcpSender.Close();
+            if (_tcpClient != null) {
+                _tcpClient.Close();
                 // Clearing the client lets the next start reconnect and makes a repeated stop or
                 // Dispose skip the close.
-                _tcpSender = null;
+                _tcpClient = null;
             }
         }
         /// <summary>
